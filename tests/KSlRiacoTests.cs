@@ -4,7 +4,6 @@ using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using KactusAppServer;
-using KSlRiacoBD;
 using Xunit;
 
 namespace KSlRiacoBD.Tests
@@ -28,6 +27,9 @@ namespace KSlRiacoBD.Tests
             host = Program.Hospedar(direccion);
         }
 
+        /// <summary>
+        /// Close, no Abort: bajo Mono, Abort deja al listener net.tcp aceptando y el proceso cae
+        /// </summary>
         public void Dispose()
         {
             host.Close();
@@ -44,19 +46,9 @@ namespace KSlRiacoBD.Tests
         }
 
         [Fact]
-        public void Set_Appserver_conecta_con_el_nombre_de_configuracion_y_la_direccion()
+        public void Set_Appserver_conecta_y_ProgramLogin_entrega_los_datos_o_el_error_del_rechazo()
         {
-            KSlRiaco riaco = new KSlRiaco();
-            riaco.Set_Appserver(Configuracion, direccion);
-            object salida;
-            string error;
-            Assert.Equal(0, riaco.ProgramLogin(new object[] { "PROG", "EMP", "USER", "secret" }, out salida, out error));
             Assert.ThrowsAny<InvalidOperationException>(() => new KSlRiaco().Set_Appserver("NoExiste", direccion));
-        }
-
-        [Fact]
-        public void ProgramLogin_entrega_los_datos_o_el_error_del_rechazo()
-        {
             KSlRiaco riaco = new KSlRiaco();
             riaco.Set_Appserver(Configuracion, direccion);
             object salida;
