@@ -13,9 +13,9 @@ namespace KSlRiacoBD
         /// <summary>
         /// Enlace a COM
         /// </summary>
-        /// <param name="valueA">bindingConfigurationName</param>
-        /// <param name="valueB">endpointAddress</param>
-        void Set_Appserver(string valueA, string valueB);
+        /// <param name="bindingConfigurationName">Nombre del endpoint de cliente en el archivo de configuración</param>
+        /// <param name="endpointAddress">Dirección del servidor de aplicaciones</param>
+        void Set_Appserver(string bindingConfigurationName, string endpointAddress);
 
         /// <summary>
         /// Se conecta con el programa y valida su seguridad, 

@@ -17,8 +17,8 @@ namespace KSlRiacoBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_bindingConfigurationName;
+        private string g_endpointAddress;
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         #region IAppServerContract Members
@@ -284,12 +284,12 @@ namespace KSlRiacoBD
 
         #region IKSlBDAppServer Members
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string bindingConfigurationName, string endpointAddress)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_bindingConfigurationName = bindingConfigurationName;
+            g_endpointAddress = endpointAddress;
 
-            com = new ServiceWrapper<ServiceReference.IKSlRiacoWCF>(valueA, valueB).Channel;
+            com = new ServiceWrapper<ServiceReference.IKSlRiacoWCF>(bindingConfigurationName, endpointAddress).Channel;
         }
 
 
@@ -543,7 +543,7 @@ namespace KSlRiacoBD
 
         void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_bindingConfigurationName, g_endpointAddress);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
