@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
-using KSlRiacoBD;
 using Midas;
 using KactusDiscovery;
 namespace KSlRiacoBD
@@ -40,7 +39,7 @@ namespace KSlRiacoBD
                 }
                 else
                 {
-                    return (object)rc;
+                    return rc;
                 }
 
             }
@@ -71,7 +70,7 @@ namespace KSlRiacoBD
                 }
                 else
                 {
-                    return (object)rc;
+                    return rc;
                 }
             }
             catch (Exception e)
@@ -451,9 +450,7 @@ namespace KSlRiacoBD
             try
             {
                 object[] lcArr = (object[])pDataIN;
-                int rc = com.GenerarRMT(lcArr);
-
-                return rc;
+                return com.GenerarRMT(lcArr);
             }
             catch (FaultException e)
             {
