@@ -20,7 +20,7 @@ namespace KSlRiacoBD
         private string g_endpointAddress;
         string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
-        #region IAppServerContract Members
+        #region IAppServer Members
 
         /// <summary>
         /// Apply updates
@@ -281,7 +281,7 @@ namespace KSlRiacoBD
 
         #endregion
 
-        #region IKSlBDAppServer Members
+        #region IKSlRiaco Members
 
         public void Set_Appserver(string bindingConfigurationName, string endpointAddress)
         {
